@@ -1,0 +1,2 @@
+//購買成功後要做的事
+public delegate void BuyAfterDo();

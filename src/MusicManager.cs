@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class MusicManager : SingletonMono<MusicManager>
+{
+    [SerializeField]
+    private AudioSource BGMSource; //背景音樂播放器
+
+    [SerializeField]
+    private AudioSource SoundSource; //音效播放器
+
+    [SerializeField]
+    private AudioClip[] BGMClip = new AudioClip[1]; //依BGMName排列
+
+    [SerializeField]
+    private AudioClip[] SoundClip = new AudioClip[15]; //依SoundName排列
+
+    private void Awake()
+    {
+        Instance = this;
+
+        // 場景沒有指定播放器時(例如由SingletonMono自動產生)，自己加上
+        if (BGMSource == null)
+            BGMSource = gameObject.AddComponent<AudioSource>();
+        if (SoundSource == null)
+            SoundSource = gameObject.AddComponent<AudioSource>();
+
+        // 套用存下的靜音設定
+        BGMSource.mute = PlayerPrefsManager.IsMuteBGM;
+        SoundSource.mute = PlayerPrefsManager.IsMuteSound;
+    }
+
+    //播放背景音樂
+    public void PlayBGM(BGMName bgmName, bool loop)
+    {
+        int index = (int)bgmName;
+        if (index >= BGMClip.Length || BGMClip[index] == null)
+            return;
+
+        BGMSource.clip = BGMClip[index];
+        BGMSource.loop = loop;
+        BGMSource.Play();
+    }
+
+    //播放一次音效
+    public void PlaySound(SoundName soundName)
+    {
+        int index = (int)soundName;
+        if (index >= SoundClip.Length || SoundClip[index] == null)
+            return;
+
+        SoundSource.PlayOneShot(SoundClip[index]);
+    }
+
+    //背景音樂靜音
+    public void SetBGMMute(bool isMute)
+    {
+        PlayerPrefsManager.IsMuteBGM = isMute;
+        BGMSource.mute = isMute;
+    }
+
+    //音效靜音
+    public void SetSoundMute(bool isMute)
+    {
+        PlayerPrefsManager.IsMuteSound = isMute;
+        SoundSource.mute = isMute;
+    }
+}

@@ -1,0 +1,19 @@
+//音效，順序即為MusicManager.SoundClip的索引
+public enum SoundName
+{
+    DragCat1,
+    DragCat2,
+    DragCat3,
+    FuseCat,
+    BoxShow,
+    OpenBox,
+    CatEarnMoney,
+    Buttons,
+    NewCat,
+    NewStand,
+    Confetti,
+    SpinStart,
+    SpinStop,
+    ShopButtons,
+    TapBox
+}
