@@ -182,6 +182,7 @@ public class Cat : MonoBehaviour
 
                 if (target0.Level == Level && Level < 40) //拖曳到一樣的貓，進行升等
                 {
+                    target0.transform.SetParent(null);
                     Destroy(target0.gameObject);
                     DoCatCondo();
                 }

@@ -16,14 +16,6 @@ public class MusicManager : SingletonMono<MusicManager>
 
     private void Awake()
     {
-        Instance = this;
-
-        // 場景沒有指定播放器時(例如由SingletonMono自動產生)，自己加上
-        if (BGMSource == null)
-            BGMSource = gameObject.AddComponent<AudioSource>();
-        if (SoundSource == null)
-            SoundSource = gameObject.AddComponent<AudioSource>();
-
         // 套用存下的靜音設定
         BGMSource.mute = PlayerPrefsManager.IsMuteBGM;
         SoundSource.mute = PlayerPrefsManager.IsMuteSound;
@@ -32,11 +24,7 @@ public class MusicManager : SingletonMono<MusicManager>
     //播放背景音樂
     public void PlayBGM(BGMName bgmName, bool loop)
     {
-        int index = (int)bgmName;
-        if (index >= BGMClip.Length || BGMClip[index] == null)
-            return;
-
-        BGMSource.clip = BGMClip[index];
+        BGMSource.clip = BGMClip[(int)bgmName];
         BGMSource.loop = loop;
         BGMSource.Play();
     }
@@ -44,11 +32,7 @@ public class MusicManager : SingletonMono<MusicManager>
     //播放一次音效
     public void PlaySound(SoundName soundName)
     {
-        int index = (int)soundName;
-        if (index >= SoundClip.Length || SoundClip[index] == null)
-            return;
-
-        SoundSource.PlayOneShot(SoundClip[index]);
+        SoundSource.PlayOneShot(SoundClip[(int)soundName]);
     }
 
     //背景音樂靜音

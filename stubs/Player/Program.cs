@@ -38,7 +38,9 @@ public static class Program
 
     private static void Run(string line)
     {
-        string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words[0] == "drag" || words[0] == "type")
+            words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         string arg = words.Length > 1 ? words[1] : null;
         GameObject target = null;
         if (words[0] == "tap" || words[0] == "drag" || words[0] == "type" || (words[0] == "show" && arg != null))
@@ -98,6 +100,7 @@ public static class Program
                 Console.WriteLine("unknown command: " + words[0]);
                 return;
         }
+        Engine.EndOfFrame();
         Frame();
     }
 }

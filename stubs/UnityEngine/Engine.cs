@@ -203,7 +203,9 @@ namespace UnityEngine
                 destroyQueue.Add(obj);
         }
 
-        private static void EndOfFrame()
+        /// <summary>The end of the frame: queued destruction, then a requested scene load. The
+        /// player calls it after a command, which acts inside the frame that it ends.</summary>
+        public static void EndOfFrame()
         {
             foreach (Object obj in destroyQueue.ToArray())
             {

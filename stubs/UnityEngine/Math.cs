@@ -37,7 +37,7 @@ namespace UnityEngine
 
         public override bool Equals(object o) { return o is Vector2 v && this == v; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
-        public override string ToString() { return string.Format("({0:0.##}, {1:0.##})", x, y); }
+        public override string ToString() { return string.Format("({0:0.##}, {1:0.##})", x + 0f == 0 ? 0 : x, y + 0f == 0 ? 0 : y); }
     }
 
     [Serializable]
