@@ -22,8 +22,15 @@ public static class Program
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
             line = line.Trim();
-            if (line.Length > 0)
-                Run(line);
+            try
+            {
+                if (line.Length > 0)
+                    Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is NullReferenceException)
+            {
+                Console.WriteLine("bad command: " + line);
+            }
             PlayerPrefs.Save();
         }
         Engine.Broadcast("OnApplicationQuit");

@@ -95,9 +95,26 @@ namespace UnityEngine
             MethodInfo m = Method(c.GetType(), message);
             if (m == null)
                 return;
-            object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
-            if (result is IEnumerator routine && c is MonoBehaviour mb)
-                mb.StartCoroutine(routine);
+            Guard(() =>
+            {
+                object result = m.Invoke(c, m.GetParameters().Length == 0 ? null : args);
+                if (result is IEnumerator routine && c is MonoBehaviour mb)
+                    mb.StartCoroutine(routine);
+            });
+        }
+
+        /// <summary>Runs one script call; an exception is logged and the frame goes on, as in Unity.</summary>
+        internal static void Guard(Action call)
+        {
+            try
+            {
+                call();
+            }
+            catch (Exception e)
+            {
+                Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
+                Console.WriteLine(inner.GetType().Name + ": " + inner.Message + "\n" + inner.StackTrace);
+            }
         }
 
         /// <summary>Sends a message to every enabled script on active objects.</summary>
@@ -173,7 +190,9 @@ namespace UnityEngine
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy)
                     break;
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
+                bool more = false;
+                Guard(() => more = top.MoveNext());
+                if (!more)
                 {
                     co.stack.Pop();
                     continue;
@@ -287,13 +306,13 @@ namespace UnityEngine
             if (!Hit(go))
                 return false;
             foreach (var h in Handlers<IPointerDownHandler>(go))
-                h.OnPointerDown(new PointerEventData());
+                Guard(() => h.OnPointerDown(new PointerEventData()));
             if (Hit(go))
                 foreach (var h in Handlers<IPointerUpHandler>(go))
-                    h.OnPointerUp(new PointerEventData());
+                    Guard(() => h.OnPointerUp(new PointerEventData()));
             if (Hit(go))
                 foreach (var h in Handlers<IPointerClickHandler>(go))
-                    h.OnPointerClick(new PointerEventData());
+                    Guard(() => h.OnPointerClick(new PointerEventData()));
             return true;
         }
 

@@ -222,9 +222,5 @@ namespace UnityEngine
             return max > min ? random.Next(min, max) : random.Next(max + 1, min + 1);
         }
 
-        public static float Range(float min, float max)
-        {
-            return min + (float)random.NextDouble() * (max - min);
-        }
     }
 }

@@ -107,10 +107,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         [SerializeField] private bool m_Active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -122,7 +118,8 @@ namespace UnityEngine
                     AddComponent(t);
         }
 
-        internal GameObject(string name, bool unused)
+        /// <summary>A bare object outside the scene, for Instantiate to fill.</summary>
+        internal GameObject(string name, bool bare)
         {
             this.name = name;
         }
@@ -214,12 +211,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return gameObject.transform; }
-        }
-
-        public new string name
-        {
-            get { return gameObject.name; }
-            set { gameObject.name = value; }
         }
 
         public T GetComponent<T>()

@@ -16,10 +16,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Escape,
-        Return,
-        Space
+        Escape
     }
 
     public static class Input
@@ -43,9 +40,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXPlayer,
-        IPhonePlayer,
-        Android,
-        LinuxPlayer
+        IPhonePlayer
     }
 
     public static class Application

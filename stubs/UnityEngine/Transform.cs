@@ -16,7 +16,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parent_; }
-            set { SetParent(value, true); }
         }
 
         public int childCount
