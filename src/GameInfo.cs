@@ -65,7 +65,7 @@ public class GameInfo : SingletonMono<GameInfo>
 
 
 
-            if (exp >= Singleton<LevelManager>.Instance.Exp(Level, SceneManager.GetActiveScene().buildIndex))
+            while (level < Singleton<LevelManager>.Instance.MaxLevel(SceneManager.GetActiveScene().buildIndex) && exp >= Singleton<LevelManager>.Instance.Exp(Level, SceneManager.GetActiveScene().buildIndex))
             {
                 
                 exp -= Singleton<LevelManager>.Instance.Exp(Level, SceneManager.GetActiveScene().buildIndex);

@@ -23,7 +23,7 @@ public class SystemTools
         {
             return Show3Number(Math.Round(readyToString / 1000000000000, 2)) + "t";
         }
-        else if (readyToString >= 1000000000000000 && readyToString <= 1000000000000000000)
+        else if (readyToString >= 1000000000000000 && readyToString < 1000000000000000000)
         {
             return Show3Number(Math.Round(readyToString / 1000000000000000, 2)) + "q";
         }
