@@ -19,12 +19,6 @@ namespace UnityEngine.Events
     {
         /// <summary>The listeners a scene file sets; Instantiate points them at the clones.</summary>
         public List<PersistentCall> persistentCalls = new List<PersistentCall>();
-        private Action runtime;
-
-        public void AddListener(Action call)
-        {
-            runtime += call;
-        }
 
         public void AddPersistentListener(Object target, string methodName)
         {
@@ -36,7 +30,6 @@ namespace UnityEngine.Events
             foreach (PersistentCall call in persistentCalls.ToArray())
                 if (call.target != null)
                     call.target.GetType().GetMethod(call.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(call.target, null);
-            runtime?.Invoke();
         }
     }
 }
