@@ -363,6 +363,7 @@ public class CatObjectGroup : SingletonMono<CatObjectGroup>
     private IEnumerator WaitSave()
     {
         yield return null;
+        CheckEarn();
         SaveGroupState();
     }
 

@@ -243,9 +243,10 @@ public class JobTests
     {
         string d = NewDir();
         string output = Run(d, Tutorial, Cats(3, 4, 5, 6, 7), "show Canvas/PopupNoMoreMove/MainGroup",
-            "tap " + Popup("PopupNoMoreMove"), "wait 0.1", "show CatObjectGroup");
+            "tap " + Popup("PopupNoMoreMove"), "wait 0.1", "show CatObjectGroup", "show " + Top + "TextMoneyEarn");
         Assert.True(Active(output, "Canvas/PopupNoMoreMove/MainGroup"));
         Assert.Equal(new[] { ("Default_5", 7) }, Board(output));
+        Assert.Equal("98.8", Text(output, Top + "TextMoneyEarn"));
         Assert.Equal(1, Saved(d).Stands().Count(s => s.State == 2));
     }
 

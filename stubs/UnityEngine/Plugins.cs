@@ -1,16 +1,30 @@
 // Stand-ins for three plug-ins: UnbiasedTime (the cheat-proof clock; the player moves it on for an
-// app pause), NativeShare (the share sheet; it prints the file it shares) and
+// app pause, and it never goes back: the offset is kept across starts in UnbiasedTime.txt under
+// persistentDataPath), NativeShare (the share sheet; it prints the file it shares) and
 // UnityEngine.Advertisements (the ad service; the ad plays to its end).
 using System;
+using System.Globalization;
+using System.IO;
 
 public class UnbiasedTime
 {
     private static UnbiasedTime instance;
     private TimeSpan offset;
 
+    private static string FilePath
+    {
+        get { return Path.Combine(UnityEngine.Application.persistentDataPath, "UnbiasedTime.txt"); }
+    }
+
     public static UnbiasedTime Instance
     {
         get { return instance ?? (instance = new UnbiasedTime()); }
+    }
+
+    private UnbiasedTime()
+    {
+        if (File.Exists(FilePath))
+            offset = TimeSpan.FromSeconds(double.Parse(File.ReadAllText(FilePath), CultureInfo.InvariantCulture));
     }
 
     public DateTime Now()
@@ -22,6 +36,7 @@ public class UnbiasedTime
     public void MoveOn(double seconds)
     {
         offset += TimeSpan.FromSeconds(seconds);
+        File.WriteAllText(FilePath, offset.TotalSeconds.ToString("R", CultureInfo.InvariantCulture));
     }
 }
 
