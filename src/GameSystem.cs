@@ -16,6 +16,7 @@ public class GameSystem : SingletonMono<GameSystem>
 
     private int doublemoneytime = 0;
     private int freegifttime = 0;
+    private bool isPause = false; //是否曾進入背景，啟動時的恢復事件不重算
     public int DoubleMoneyTime
     {
         get{ return doublemoneytime; }
@@ -139,9 +140,11 @@ public class GameSystem : SingletonMono<GameSystem>
     {
         PlayerPrefsManager.CurrentStage = SceneManager.GetActiveScene().buildIndex;
         if (pause) {
+            isPause = true;
             PlayerPrefsManager.LeaveTime = UnbiasedTime.Instance.Now();
             PlayerPrefsManager.CloseTime = UnbiasedTime.Instance.Now();
-        } else {
+        } else if (isPause) {
+            isPause = false;
             // 要把時差算出，直接運算的話會是0
             StartCoroutine(WaitUnbiasedTime());
         }

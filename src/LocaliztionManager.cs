@@ -52,15 +52,15 @@ public class LocaliztionManager : Singleton<LocaliztionManager>
         CheckLoad();
         #region 安全性檢查
         if (!LocalizationTable.ContainsKey(id)) return string.Empty;
-        if (LocalizationTable[id].EN == null) return string.Empty;
-        if (LocalizationTable[id].ES == null) return string.Empty;
-        if (LocalizationTable[id].ZH_TW == null) return string.Empty;
-        if (LocalizationTable[id].ZH_CH == null) return string.Empty;
-        if (LocalizationTable[id].JA == null) return string.Empty;
-        if (LocalizationTable[id].KO == null) return string.Empty;
-        if (LocalizationTable[id].DE == null) return string.Empty;
-        if (LocalizationTable[id].FR == null) return string.Empty;
-        if (LocalizationTable[id].IT == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "EN" && LocalizationTable[id].EN == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "ES" && LocalizationTable[id].ES == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "ZH_TW" && LocalizationTable[id].ZH_TW == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "ZH_CH" && LocalizationTable[id].ZH_CH == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "JA" && LocalizationTable[id].JA == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "KO" && LocalizationTable[id].KO == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "DE" && LocalizationTable[id].DE == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "FR" && LocalizationTable[id].FR == null) return string.Empty;
+        if (PlayerPrefsManager.NowLanguage == "IT" && LocalizationTable[id].IT == null) return string.Empty;
         #endregion
         switch (PlayerPrefsManager.NowLanguage)
         {
@@ -184,6 +184,11 @@ public class LocaliztionManager : Singleton<LocaliztionManager>
     public static void AddTextLocalization(TextLocalization textlocalization)
     {
         TextLocalizationList.Add(textlocalization);
+    }
+
+    public static void RemoveTextLocalization(TextLocalization textlocalization)
+    {
+        TextLocalizationList.Remove(textlocalization);
     }
 
     /// <summary>

@@ -18,6 +18,9 @@ public class PlaceManager : Singleton<PlaceManager>
             for (int i = 0; i < AllPlaceData.PlaceData.Length; i++)
             {
                 PlaceDataTable.Add(AllPlaceData.PlaceData[i].ID, AllPlaceData.PlaceData[i]);
+            }
+            for (int i = 0; i < AllPlaceData.PlaceData.Length; i++)
+            {
                 Vector2Array[AllPlaceData.PlaceData[i].SetX, AllPlaceData.PlaceData[i].SetY] = Vector2.right * -7.26f + Vector2.right * AllPlaceData.PlaceData[i].SetX * 3.58f + Vector2.up * 0.84f + Vector2.up * AddHeight(AllPlaceData.PlaceData[i].UnderID);
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -223,13 +224,13 @@ public class PlayerPrefsManager
         {
             if (IsDelete) { return DateTime.Now; }
 
-            return DateTime.Parse(PlayerPrefs.GetString(NowStageString() + "LeaveTime", DateTime.Now.ToString()));
+            return DateTime.Parse(PlayerPrefs.GetString(NowStageString() + "LeaveTime", DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         }
         set
         {
             if (IsDelete) { return; }
 
-            PlayerPrefs.SetString(NowStageString() + "LeaveTime", value.ToString());
+            PlayerPrefs.SetString(NowStageString() + "LeaveTime", value.ToString(CultureInfo.InvariantCulture));
         }
     }
 
@@ -434,13 +435,13 @@ public class PlayerPrefsManager
         {
             if (IsDelete) { return DateTime.Now; }
 
-            return DateTime.Parse(PlayerPrefs.GetString("CloseTime", DateTime.Now.ToString()));
+            return DateTime.Parse(PlayerPrefs.GetString("CloseTime", DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
         }
         set
         {
             if (IsDelete) { return; }
 
-            PlayerPrefs.SetString("CloseTime", value.ToString());
+            PlayerPrefs.SetString("CloseTime", value.ToString(CultureInfo.InvariantCulture));
         }
     }
 

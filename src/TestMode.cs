@@ -43,8 +43,8 @@ public class TestMode : MonoBehaviour
     #region SpawnCat
     public void SpawnCat()
     {
-        int lv = int.Parse(InputFieldLv.text);
-        if (lv < 1 || lv > 40) return;
+        int lv;
+        if (!int.TryParse(InputFieldLv.text, out lv) || lv < 1 || lv > 40) return;
         for (int i = 0; i < SingletonMono<CatObjectGroup>.Instance.CatStandList.Count; i++)
         {
             if (SingletonMono<CatObjectGroup>.Instance.CatStandList[i].CatSit.childCount <= 0 && SingletonMono<CatObjectGroup>.Instance.CatStandList[i].BoxSit.childCount <= 0)

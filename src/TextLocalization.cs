@@ -22,12 +22,17 @@ public class TextLocalization : MonoBehaviour
         SetLocalization(ID);
     }
 
+    private void OnDestroy()
+    {
+        LocaliztionManager.RemoveTextLocalization(this);
+    }
+
     //依ID設定文字
     public void SetLocalization(uint id)
     {
         ID = id;
 
-        // 換場景後已被刪除的Text仍留在LocaliztionManager的清單中，略過
+        // 物件上沒有Text時略過
         if (ThisText == null)
             return;
 

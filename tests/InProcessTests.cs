@@ -1,7 +1,8 @@
-// The game's code called directly: SystemTools, LocaliztionManager and PurchaserManager (the last two
-// on the engine stand-in's global state, so in one collection).
+// The game's code called directly: SystemTools, LocaliztionManager, PlayerPrefsManager's times and
+// PurchaserManager (the last three on the engine stand-in's global state, so in one collection).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -99,6 +100,44 @@ public class LocalizationTests
         Assert.Equal(language.ToString(), PlayerPrefsManager.NowLanguage);
         Assert.Equal(catName, LocaliztionManager.Instance.LocaliztionText(1100002));
         LocaliztionManager.ChangeLanguage(Language.EN);
+    }
+
+    [Fact]
+    public void DestroyedTextIsLeftOutOfALanguageChange()
+    {
+        GameObject go = new GameObject("TextStart");
+        go.AddComponent<UnityEngine.UI.Text>();
+        TextLocalization text = go.AddComponent<TextLocalization>();
+        text.LanguageCheck = Language.DE;
+        UnityEngine.Object.Destroy(go);
+        Engine.EndOfFrame();
+        LocaliztionManager.ChangeLanguage(Language.FR);
+        LocaliztionManager.ChangeLanguage(Language.EN);
+        Assert.Equal(Language.DE, text.LanguageCheck);
+    }
+}
+
+[Collection("InProcess")]
+public class PrefsTimeTests
+{
+    [Fact]
+    public void LeaveAndCloseTimeReadBackAfterTheLocaleChanges()
+    {
+        Stage.Load();
+        DateTime time = new DateTime(2026, 12, 18, 14, 5, 6);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            PlayerPrefsManager.LeaveTime = time;
+            PlayerPrefsManager.CloseTime = time;
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Assert.Equal((time, time), (PlayerPrefsManager.LeaveTime, PlayerPrefsManager.CloseTime));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 }
 

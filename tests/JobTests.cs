@@ -151,6 +151,9 @@ public class JobTests
             (Sprite(output, button), Text(output, button + "/TextDoubleMoneyTime"), Text(output, Top + "TextMoneyEarn")));
         var money = Lines(output, Top + "TextMoney").Select(l => Num(Field(l, "text"))).ToList();
         Assert.InRange(money[1] - money[0], 12.8, 13);
+        // a start after 1000 s away takes them off the time left once
+        string later = Run(d, "pause 1000", "tap Canvas/ButtonStart", "wait 1", "show " + button);
+        Assert.StartsWith("1:43:", Text(later, button + "/TextDoubleMoneyTime"));
     }
 
     [Fact]
@@ -158,7 +161,7 @@ public class JobTests
     {
         string d = NewDir();
         Run(d, Tutorial, Cats(1));
-        string output = Run(d, "pause 1000", "tap Canvas/ButtonStart", "show Canvas/PopupBackEarn/MainGroup",
+        string output = Run(d, "pause 1000", "tap Canvas/ButtonStart", "wait 1", "show Canvas/PopupBackEarn/MainGroup",
             "tap " + Popup("PopupBackEarn", "ButtonWatch"), "show Canvas/PopupBackEarnDoubleTips/MainGroup");
         // earn = span * MoneyEarn (3.15 a second) * 0.2, span a little over 1000 s
         Assert.InRange(Num(Text(output, Popup("PopupBackEarn", "TextGet"))), 629, 640);

@@ -94,7 +94,7 @@ public class RuleTests
         string run = Run(d, Tutorial, "tap Canvas/BottomRightGroup/ButtonShop", "tap " + Shop + "ButtonGift", "tap " + Shop + "ButtonClose",
             Level, Level, "tap " + Popup("PopupNewLand"), "tap Canvas/BottomRightGroup/ButtonShop", "tap " + Shop + "ButtonGift", "wait 1",
             "show " + Shop + "ButtonGift", "tap " + Shop + "ButtonGift", "show " + Box("Default_1"));
-        string again = Run(d, "pause 3600", "tap Canvas/ButtonStart", "tap Canvas/BottomRightGroup/ButtonShop", "show " + Shop + "ButtonGift");
+        string again = Run(d, "pause 3600", "tap Canvas/ButtonStart", "wait 1", "tap Canvas/BottomRightGroup/ButtonShop", "show " + Shop + "ButtonGift");
         Assert.Equal(2, Regex.Matches(run, "not reachable: " + Shop + "ButtonGift").Count);
         Assert.Equal(("BoxGold", "1:59:59"), (Sprite(run, Box("Default_1")), Text(run, Shop + "ButtonGift/RectTransformTextTime/TextTime")));
         Assert.StartsWith("0:59:5", Text(again, Shop + "ButtonGift/RectTransformTextTime/TextTime"));
@@ -116,6 +116,7 @@ public class RuleTests
         Assert.Equal(board, Shown(output));
         Assert.False(Active(output, "Canvas/PopupNewCat/MainGroup"));
         Assert.Equal(fuses, Saved(d).Int("Stage1FuseTimes"));
+        Assert.Equal(board.Split(' ').Length, Saved(d).Stands().Count(s => s.State == 2)); // a merged cat is not saved
     }
 
     [Fact]

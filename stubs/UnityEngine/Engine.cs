@@ -1,6 +1,6 @@
 // Stand-in for the Unity player loop: the scene's root objects, prefabs kept out of the scene,
-// the frame (Start, Update, coroutines, tweens, end-of-frame destruction and scene loads) and the
-// input that the player program hands in.
+// the frame (Awake and OnApplicationPause(false), Start, Update, coroutines, tweens, end-of-frame
+// destruction with OnDestroy and scene loads) and the input that the player program hands in.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,6 +131,7 @@ namespace UnityEngine
                 return;
             mb.awoken = true;
             Send(mb, "Awake");
+            Send(mb, "OnApplicationPause", false); // as Unity, each script hears the app is not paused as it starts
         }
 
         internal static void AwakeTree(GameObject root)
@@ -257,7 +258,11 @@ namespace UnityEngine
             {
                 g.destroyed = true;
                 foreach (Component c in g.components)
+                {
+                    if (c is MonoBehaviour mb && mb.awoken)
+                        Send(mb, "OnDestroy");
                     c.destroyed = true;
+                }
             }
         }
 
