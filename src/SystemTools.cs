@@ -50,12 +50,12 @@ public class SystemTools
         else if (number >= 10f && number < 100f)
         {
             number = Math.Round(number, 2);
-            number += 0.0000000009999999717180685;
+            number += 0.000000001f;
             return number.ToString().Substring(0, 4);
         }
         else
         {
-            number += 0.00000010000000116860974;
+            number += 0.0000001f;
             return number.ToString().Substring(0, 4);
         }
     }
