@@ -187,7 +187,7 @@ public class GameInfo : SingletonMono<GameInfo>
         }
 
 
-        cloneFly.transform.localScale = Vector3.one * ((float)Singleton<PlaceManager>.Instance.CameraSize(placeID) / 10);
+        cloneFly.transform.localScale = Vector3.one * (Singleton<PlaceManager>.Instance.CameraSize(placeID) / 10);
 
         cloneFly.transform.DOMove(RectTransformExpIconStar.position, 0.75f);
         cloneFly.GetComponent<Animator>().Play((Random.Range(0, 100) < 50) ? "MoveRighter" : "MoveLefter");
