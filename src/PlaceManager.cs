@@ -11,10 +11,10 @@ public class PlaceManager : Singleton<PlaceManager>
 
     public PlaceManager()
     {
-        TextAsset com = Resources.Load("Table/PlaceData") as TextAsset;
-        if (com != null)
+        TextAsset textAsset = Resources.Load("Table/PlaceData") as TextAsset;
+        if (textAsset != null)
         {
-            AllPlaceData = JsonUtility.FromJson<AllPlaceData>(com.text);
+            AllPlaceData = JsonUtility.FromJson<AllPlaceData>(textAsset.text);
             for (int i = 0; i < AllPlaceData.PlaceData.Length; i++)
             {
                 PlaceDataTable.Add(AllPlaceData.PlaceData[i].ID, AllPlaceData.PlaceData[i]);
